@@ -41,6 +41,7 @@ public class PlayerCar : MonoBehaviour {
 	public virtual void Start () {sekundengesamt=PlayerPrefs.GetInt("sekundengesamt"); aktuelleslevel=PlayerPrefs.GetInt("aktuelleslevel");
 	// Lowers the centre of mass by one unit so the car is less likely to tip over in corners.
 	rigidbody.centerOfMass = rigidbody.centerOfMass + new Vector3(0,-1f,0);
+	Main();
 	}
 	public virtual void Update () {
 		if(Input.GetKeyDown(KeyCode.Escape))if(menu=="hauptmenu")
