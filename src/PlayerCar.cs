@@ -152,19 +152,18 @@ public class PlayerCar : MonoBehaviour {
 	}
 
 	if(menu=="imspielplay"){
-		// Only levels have x>=0, since Freeride uses -300. This local variable hides the field and
-		// holds hours. For example, 3725 shows 01:02:05.
-		if(!(levelsammlung.transform.position.x<0)){int sekundengesamt=sekunden/3600;
-		int sekundeaktuel=((sekunden%3600)/60);
-		int minutenaktuel=(sekunden%3600)%60;
-		string htext=sekundengesamt+"";
-		string mtext=sekundeaktuel+"";
-		string rtext=minutenaktuel+"";
-		if(sekundengesamt<10){htext="0"+sekundengesamt;}
-		if(sekundeaktuel<10){mtext="0"+sekundeaktuel;}
-		if(minutenaktuel<10){rtext="0"+minutenaktuel;}
+		// Only levels have x>=0, since Freeride uses -300. For example, 3725 seconds show 01:02:05.
+		if(!(levelsammlung.transform.position.x<0)){int stunden=sekunden/3600;
+		int minutenaktuel=((sekunden%3600)/60);
+		int sekundeaktuel=(sekunden%3600)%60;
+		string htext=stunden+"";
+		string mtext=minutenaktuel+"";
+		string stext=sekundeaktuel+"";
+		if(stunden<10){htext="0"+stunden;}
+		if(minutenaktuel<10){mtext="0"+minutenaktuel;}
+		if(sekundeaktuel<10){stext="0"+sekundeaktuel;}
 		
-		GUI.Label(new Rect(Screen.width-Screen.width*0.9f,Screen.height-50,150,100),htext+":"+mtext+":"+rtext,but2);}
+		GUI.Label(new Rect(Screen.width-Screen.width*0.9f,Screen.height-50,150,100),htext+":"+mtext+":"+stext,but2);}
 		
 		GUI.Label(new Rect(Screen.width*0.5f,Screen.height*0.8f,Screen.width*0.5f,Screen.height*0.2f),lenkpfeil);
 		GUI.Label(new Rect(10,Screen.height*0.5f,Screen.width*0.2f,Screen.height*0.5f),gaspfeil);
