@@ -131,7 +131,7 @@ public class PlayerCar : MonoBehaviour {
 	if(Time.time>nextActionTime2){nextActionTime2+=nextwarte2;	sekunden+=1;}
 	if(menu=="hauptmenu"){sekunden=0;
 		if(GUI.Button(new Rect(10,Screen.height-200,Screen.width/2-25,100), "Freeride",but)){Singletone<AndroidAdMobController>.instance.LoadInterstitialAd();
-				int a =-300;Vector3 c=levelsammlung.transform.position;c.x=a;levelsammlung.transform.position=c;menu="imspielplay";vorwarts=0;
+				Vector3 c=levelsammlung.transform.position;c.x=-300;levelsammlung.transform.position=c;menu="imspielplay";vorwarts=0;
 		}
 		if(GUI.Button(new Rect(Screen.width/2,Screen.height-200,Screen.width/2-15,100), "Levels",but)){Singletone<AndroidAdMobController>.instance.LoadInterstitialAd();
 			menu="levels";
@@ -143,9 +143,9 @@ public class PlayerCar : MonoBehaviour {
 	
 		// Only levels up to the saved one get buttons, so level 1 is always open.
 		if(aktuelleslevel>=i){nover="";
-			if(GUI.Button(new Rect(Screen.width/5*i,Screen.height/2,Screen.width/5,100),nover+""+(int.Parse(i.ToString())+1),but)){
+			if(GUI.Button(new Rect(Screen.width/5*i,Screen.height/2,Screen.width/5,100),nover+(i+1),but)){
 				// Level i moves the level set to x=1200-300i, giving 1200, 900, 600, 300 and 0.
-				int a =1200-i*300;Vector3 c=levelsammlung.transform.position;c.x=a;levelsammlung.transform.position=c;menu="imspielplay";levelziel=i;vorwarts=0;
+				Vector3 c=levelsammlung.transform.position;c.x=1200-i*300;levelsammlung.transform.position=c;menu="imspielplay";levelziel=i;vorwarts=0;
 		}
 		}else{nover="nein";}
 	}
@@ -167,7 +167,6 @@ public class PlayerCar : MonoBehaviour {
 		
 		GUI.Label(new Rect(Screen.width*0.5f,Screen.height*0.8f,Screen.width*0.5f,Screen.height*0.2f),lenkpfeil);
 		GUI.Label(new Rect(10,Screen.height*0.5f,Screen.width*0.2f,Screen.height*0.5f),gaspfeil);
-		float fps = 1.0f/Time.deltaTime;	
 		if(GUI.Button(new Rect(10,Screen.height*0.1f,150,70), "Reset",but)){
 			reset();
 			sekunden=0;
