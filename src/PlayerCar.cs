@@ -52,8 +52,8 @@ public class PlayerCar : MonoBehaviour {
 	if(Input.GetKeyDown(KeyCode.Escape))if(menu=="levels")
 			menu="hauptmenu";
 		//lenkrad erweiterung
-		Vector3 accelorometer = Input.acceleration;
-		euler.z 		= Mathf.Lerp (euler.z, -accelorometer.x*50f, .8f);
+		Vector3 accelerometer = Input.acceleration;
+		euler.z 		= Mathf.Lerp (euler.z, -accelerometer.x*50f, .8f);
 		
 		//car engine calculations
 		EngineRPM = (FrontLeftWheel.rpm + FrontRightWheel.rpm) /2 * GearRatio[CurrentGear];
